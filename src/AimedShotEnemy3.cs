@@ -1,0 +1,90 @@
+using DG.Tweening;
+using DragonBones;
+using UnityEngine;
+
+public class AimedShotEnemy3 : MonoBehaviour
+{
+    [SerializeField] private GameObject _plusone;
+    [SerializeField] private GameObject _dust;
+    [SerializeField] private GameObject _UiHp;
+    [SerializeField] private GameObject _tips;
+
+    private GameObject _nail;
+    private Vector3 _self;//出生位置
+    private GameObject _Uihp;
+
+    void Start()
+    {
+        _nail = transform.Find("钉子").gameObject;
+        // Saves the nail's starting local position so it can be put back after each drop.
+        _self = _nail.transform.localPosition;
+    }
+
+    /// <summary>
+    /// Moves the hint between x -1.7 and -2 every half second, for as long as the object lives.
+    /// </summary>
+    private void TipsMove()
+    {
+        _tips.transform.DOLocalMoveX(-1.7f, 0.5f).onComplete = () =>
+        {
+            _tips.transform.DOLocalMoveX(-2, 0.5f).onComplete = () =>
+            {
+                TipsMove();
+            };
+        };
+    }
+    private void OnEnable()
+    {
+        VoiceManager.Instance.PlayVoices("射中足球让他掉下来击中标靶");
+        TipsMove();
+        _Uihp = Instantiate(_UiHp);
+        GameObject _Canvas = GameObject.Find("Canvas").gameObject;
+        GameObject _progress = _Canvas.transform.Find("NormalProgress").gameObject;
+        _Uihp.transform.parent = _progress.transform;
+        AimedShotNormalProgress.Instance.SetProgress();
+
+    }
+
+
+    void Update()
+    {
+        if (_Uihp != null)
+        {
+            _Uihp.transform.position = Camera.main.WorldToScreenPoint(transform.position + new Vector3(0.4f, 1.8f, 0f));
+        }
+    }
+
+
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        if (collision.tag == "Sights")
+        {
+            collision.GetComponent<AimedShotPlayerBullet>().Hit();
+            _nail.transform.GetChild(0).GetComponent<UnityArmatureComponent>().animation.Play("Hit", 1);
+            // Scoring waits for the Hit animation to finish and the nail to fall.
+            _nail.transform.GetChild(0).GetComponent<UnityArmatureComponent>().AddDBEventListener("complete", onHit);
+
+        }
+    }
+    private void onHit(string type, EventObject eventObject)
+    {
+        _nail.GetComponent<SpriteRenderer>().enabled = true;
+        // The nail drops to local y 0 in 0.5 seconds; only then does the hit score.
+        _nail.transform.DOLocalMoveY(0, 0.5f).onComplete = () =>
+        {
+            Debug.Log("踢中标靶声音");
+            Singleton<AudioManager>.Instance.PlayEffect("target", false);
+            GameObject plusone = Instantiate(_plusone);
+            plusone.transform.position = transform.position + new Vector3(0.5f, 0.5f, 0f);
+            UIObjectMask.Instance.AddNormalProgress();
+            AimedShotManager.Instance.CreateEnemy(true);
+            Destroy(_Uihp);
+            GameObject dust = Instantiate(_dust);
+            dust.transform.position = transform.position;
+            dust.transform.localScale = transform.localScale;
+            gameObject.SetActive(false);
+            // The nail is reset after deactivation so the next enable starts from the saved spot.
+            _nail.transform.localPosition = _self;
+        };
+    }
+}
