@@ -315,15 +315,10 @@ public class AimedShotManager : MonoBehaviour
 
         _nextLevelbtn[0].onClick.AddListener(() => {
 
-            // The inner check can never pass, because the outer condition already requires
-            // LevelBool. In LevelBool mode, finishing level 3 ends with the comic instead of going
-            // on.
+            // In LevelBool mode, finishing level 3 ends with the comic instead of going on.
             if (_levelindex == 3 && LevelBool)
             {
-                if (!LevelBool)
-                {
-                    PlayerPrefs.SetInt("Footballindex", PlayerPrefs.GetInt("Footballindex") + 1);
-                }
+                PlayerPrefs.SetInt("Footballindex", PlayerPrefs.GetInt("Footballindex") + 1);
 
                 MessageCenter.DispatchMessage("PLAY_GAMEOVER_ANIM", new MessageEntity(null, new object[] {"小漫画_画面4"}));
                 return;
@@ -459,7 +454,7 @@ public class AimedShotManager : MonoBehaviour
             // later failure, or one without the video option, goes to the failure path.
             if (_watchVideoContinue)
             {
-                if (isPause)
+                if (!isPause)
                     _watchvideocontinue++;
             }
             else

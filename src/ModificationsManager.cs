@@ -28,6 +28,7 @@ public class ModificationsManager : MonoBehaviour
     private ModificationsUI _ui;
 
     private int _levelIndex;
+    public int LevelIndex { get { return _levelIndex; } }
     private int _maxLevel;
     private int _errorFont;
     private int _time;

@@ -166,7 +166,7 @@ public class ModificationsUI : MonoBehaviour
     }
     public void SetLevelUI()
     {
-
+        _levelUI.text = ModificationsManager.Instance.LevelIndex.ToString();
     }
     public void SetNextBtn(string DBName)
     {
