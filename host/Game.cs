@@ -43,7 +43,7 @@ namespace GameHost
             int hash = line.IndexOf('#');
             string text = (hash >= 0 ? line.Substring(0, hash) : line).Trim();
             if (text.Length == 0) { return; }
-            Engine.Output?.Invoke("> " + text);
+            Say("> " + text);
             string[] parts = text.Split(' ', 2);
             string arg = parts.Length > 1 ? parts[1].Trim() : "";
             switch (parts[0])
@@ -60,11 +60,18 @@ namespace GameHost
                 case "go": Go(arg); break;
                 case "show": Show(arg); break;
                 case "prefs":
-                    foreach (string p in PlayerPrefs.Dump()) { Engine.Output?.Invoke(p); }
+                    foreach (string p in PlayerPrefs.Dump()) { Say(p); }
                     break;
                 case "quit": Engine.QuitRequested = true; break;
-                default: Engine.Output?.Invoke("unknown command: " + parts[0]); break;
+                default: Say("unknown command: " + parts[0]); break;
             }
+        }
+
+        /// <summary>A line of the host's own (commands echoed, show, prefs): printed and kept with the log.</summary>
+        private static void Say(string text)
+        {
+            Engine.Lines.Add(text);
+            Engine.Output?.Invoke(text);
         }
 
         private static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
@@ -83,8 +90,8 @@ namespace GameHost
         {
             GameObject go = GameObject.Find(name);
             Button button = go == null ? null : go.GetComponent<Button>();
-            if (button == null) { Engine.Output?.Invoke("no active button " + name); }
-            else if (!button.IsInteractable()) { Engine.Output?.Invoke(name + " is not interactable"); }
+            if (button == null) { Say("no active button " + name); }
+            else if (!button.IsInteractable()) { Say(name + " is not interactable"); }
             else { button.onClick.Invoke(); }
             Engine.Step();
         }
@@ -96,7 +103,7 @@ namespace GameHost
             if (name.Length > 0)
             {
                 GameObject go = GameObject.Find(name);
-                if (go == null) { Engine.Output?.Invoke("no active object " + name); return; }
+                if (go == null) { Say("no active object " + name); return; }
                 roots = new List<GameObject> { go };
             }
             foreach (GameObject root in roots) { Show(root, 0); }
@@ -115,7 +122,7 @@ namespace GameHost
             if (sr != null && sr.sprite != null) { sb.Append(" Sprite [").Append(sr.sprite.name).Append(']'); }
             Button b = go.GetComponent<Button>();
             if (b != null) { sb.Append(b.IsInteractable() ? " Button" : " Button (off)"); }
-            Engine.Output?.Invoke(sb.ToString());
+            Say(sb.ToString());
             foreach (Transform child in go.transform) { Show(child.gameObject, depth + 1); }
         }
 

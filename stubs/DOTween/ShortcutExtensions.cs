@@ -17,13 +17,13 @@ namespace DG.Tweening
         public static Tweener DOMoveX(this Transform target, float endValue, float duration)
         {
             float start = target.position.x;
-            return new Tweener(target, duration, t => { Vector3 p = target.position; p.x = Lerp(start, endValue, t); target.position = p; });
+            return new Tweener(target, duration, t => target.position = WithX(target.position, Lerp(start, endValue, t)));
         }
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
             float start = target.position.y;
-            return new Tweener(target, duration, t => { Vector3 p = target.position; p.y = Lerp(start, endValue, t); target.position = p; });
+            return new Tweener(target, duration, t => target.position = WithY(target.position, Lerp(start, endValue, t)));
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
@@ -35,13 +35,13 @@ namespace DG.Tweening
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
             float start = target.localPosition.x;
-            return new Tweener(target, duration, t => { Vector3 p = target.localPosition; p.x = Lerp(start, endValue, t); target.localPosition = p; });
+            return new Tweener(target, duration, t => target.localPosition = WithX(target.localPosition, Lerp(start, endValue, t)));
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
             float start = target.localPosition.y;
-            return new Tweener(target, duration, t => { Vector3 p = target.localPosition; p.y = Lerp(start, endValue, t); target.localPosition = p; });
+            return new Tweener(target, duration, t => target.localPosition = WithY(target.localPosition, Lerp(start, endValue, t)));
         }
 
         public static Tweener DOScale(this Transform target, float endValue, float duration)
@@ -97,19 +97,19 @@ namespace DG.Tweening
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {
             float start = target.color.a;
-            return new Tweener(target, duration, t => { Color c = target.color; c.a = Lerp(start, endValue, t); target.color = c; });
+            return new Tweener(target, duration, t => target.color = WithAlpha(target.color, Lerp(start, endValue, t)));
         }
 
         public static Tweener DOFade(this Material target, float endValue, float duration)
         {
             float start = target.color.a;
-            return new Tweener(target, duration, t => { Color c = target.color; c.a = Lerp(start, endValue, t); target.color = c; });
+            return new Tweener(target, duration, t => target.color = WithAlpha(target.color, Lerp(start, endValue, t)));
         }
 
         public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
             float start = target.color.a;
-            return new Tweener(target, duration, t => { Color c = target.color; c.a = Lerp(start, endValue, t); target.color = c; });
+            return new Tweener(target, duration, t => target.color = WithAlpha(target.color, Lerp(start, endValue, t)));
         }
 
         // ---- UI ----
@@ -122,13 +122,13 @@ namespace DG.Tweening
         public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration)
         {
             float start = target.anchoredPosition.x;
-            return new Tweener(target, duration, t => { Vector2 p = target.anchoredPosition; p.x = Lerp(start, endValue, t); target.anchoredPosition = p; });
+            return new Tweener(target, duration, t => target.anchoredPosition = new Vector2(Lerp(start, endValue, t), target.anchoredPosition.y));
         }
 
         public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration)
         {
             float start = target.anchoredPosition.y;
-            return new Tweener(target, duration, t => { Vector2 p = target.anchoredPosition; p.y = Lerp(start, endValue, t); target.anchoredPosition = p; });
+            return new Tweener(target, duration, t => target.anchoredPosition = new Vector2(target.anchoredPosition.x, Lerp(start, endValue, t)));
         }
 
         // ---- helpers: progress 1 gives the end value exactly; eased values may overshoot ----
@@ -140,6 +140,24 @@ namespace DG.Tweening
         private static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
             return t == 1f ? b : new Vector3(Lerp(a.x, b.x, t), Lerp(a.y, b.y, t), Lerp(a.z, b.z, t));
+        }
+
+        private static Vector3 WithX(Vector3 v, float x)
+        {
+            v.x = x;
+            return v;
+        }
+
+        private static Vector3 WithY(Vector3 v, float y)
+        {
+            v.y = y;
+            return v;
+        }
+
+        private static Color WithAlpha(Color c, float a)
+        {
+            c.a = a;
+            return c;
         }
 
         private static float ShortAngle(float from, float to)

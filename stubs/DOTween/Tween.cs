@@ -24,7 +24,7 @@ namespace DG.Tweening
         Yoyo
     }
 
-    public class Tween
+    public abstract class Tween
     {
         public TweenCallback onComplete;
         internal UnityEngine.Object target;

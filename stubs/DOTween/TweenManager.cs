@@ -17,6 +17,7 @@ namespace DG.Tweening.Core
             {
                 _hooked = true;
                 Engine.Animate += Step;
+                Engine.Resetting += () => KillAll();
             }
         }
 
@@ -69,7 +70,8 @@ namespace DG.Tweening.Core
         private static void Advance(Tween t, float dt)
         {
             t.elapsed += dt;
-            if (t.loops > 0 && t.elapsed >= t.duration * t.loops)
+            // The small margin lets n frames of 1/60 s reach n/60 s despite float sums.
+            if (t.loops > 0 && t.elapsed + 1e-5f >= t.duration * t.loops)
             {
                 bool backward = t.loopType == LoopType.Yoyo && (t.loops - 1) % 2 == 1;
                 t.apply(backward ? 0f : 1f);

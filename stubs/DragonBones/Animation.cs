@@ -1,7 +1,6 @@
 // Stand-in for DragonBones.Animation (the armature's animation player): Play times the named
 // animation by scaled Time.deltaTime, once a frame from UnityEngine.Engine.Animate, while its
 // armature is active and enabled; a finite play dispatches "complete" once at its end.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -42,6 +41,7 @@ namespace DragonBones
             {
                 _hooked = true;
                 Engine.Animate += Step;
+                Engine.Resetting += _playing.Clear;
             }
             return lastAnimationState;
         }
@@ -61,7 +61,7 @@ namespace DragonBones
                     continue;
                 }
                 a._elapsed += dt;
-                if (a._elapsed >= a._playTimes * a.lastAnimationState.totalTime)
+                if (a._elapsed + 1e-5f >= a._playTimes * a.lastAnimationState.totalTime)
                 {
                     a._isPlaying = false;
                     _playing.Remove(a);
