@@ -1,7 +1,6 @@
 // Scenes DribbleTraining and DribbleTrainingCourse: the course on "BG" scrolls left under "Player"
 // (drag between two lanes, jump, slide); "Canvas" holds the buttons and hints; the progress bar
 // brings in the finish line. The course (Course on) stops at four solid markers, one per input.
-using DragonBones;
 using UnityEngine;
 using UnityEngine.UI;
 using static GameHost.Build;
@@ -35,9 +34,9 @@ namespace GameHost
             {
                 // Each stop: a solid marker in the player's lane, then what the right input avoids.
                 DtBlock("教学点1", bg, 2, DtBottom, "obstacle", false);
-                DtBlock("障碍", bg, 5, DtBottom, "obstacle");
+                DtBlock("障碍1", bg, 5, DtBottom, "obstacle");
                 DtBlock("教学点2", bg, 10, DtTop, "obstacle", false);
-                DtBlock("障碍", bg, 13, DtTop, "obstacle");
+                DtBlock("障碍2", bg, 13, DtTop, "obstacle");
                 DtBlock("教学点3", bg, 18, DtBottom, "slipobstacle", false);
                 DtHigh(bg, 19);
                 DtBlock("教学点4", bg, 25, DtBottom, "jumpobstacle", false);
@@ -45,12 +44,12 @@ namespace GameHost
             }
             else
             {
-                DtBlock("障碍", bg, 7, DtBottom, "obstacle");
-                DtBlock("障碍", bg, 15, DtTop, "obstacle");
-                DtBlock("障碍", bg, 23, DtBottom, "obstacle");
+                DtBlock("障碍1", bg, 7, DtBottom, "obstacle");
+                DtBlock("障碍2", bg, 15, DtTop, "obstacle");
+                DtBlock("障碍3", bg, 23, DtBottom, "obstacle");
                 DtLow(bg, 31);
                 DtHigh(bg, 39);
-                DtBlock("障碍", bg, 47, DtTop, "obstacle");
+                DtBlock("障碍4", bg, 47, DtTop, "obstacle");
             }
             GameObject end = Obj("终点", bg.transform, 60, 0, "end");
             Sprite(end, "终点线", 1);
