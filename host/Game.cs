@@ -85,10 +85,16 @@ namespace GameHost
             return cam == null ? world : cam.WorldToScreenPoint(world);
         }
 
-        /// <summary>A tap on the Button of the active object NAME: onClick when interactable, then one frame.</summary>
+        /// <summary>
+        /// A tap on the Button of the active object NAME: onClick when interactable, then one frame.
+        /// NAME@N taps the Nth of the objects that share NAME (clones in a grid), in Find's order.
+        /// </summary>
         public static void Click(string name)
         {
-            GameObject go = GameObject.Find(name);
+            int at = name.LastIndexOf('@'), nth;
+            if (at <= 0 || !int.TryParse(name.Substring(at + 1), out nth)) { nth = 1; }
+            else { name = name.Substring(0, at); }
+            GameObject go = Engine.FindAll(name).Skip(nth - 1).FirstOrDefault();
             Button button = go == null ? null : go.GetComponent<Button>();
             if (button == null) { Say("no active button " + name); }
             else if (!button.IsInteractable()) { Say(name + " is not interactable"); }

@@ -73,6 +73,16 @@ namespace UnityEngine
                 foreach (GameObject g in Subtree(child.gameObject)) { yield return g; }
             }
         }
+        /// <summary>The active objects named NAME, or whose path ends with (or, from "/", is) NAME, in Find's order.</summary>
+        public static IEnumerable<GameObject> FindAll(string name)
+        {
+            foreach (GameObject go in AllObjects())
+            {
+                if (!go.activeInHierarchy) { continue; }
+                string path = go.transform.Path();
+                if (name.StartsWith("/") ? path == name : name.Contains("/") ? path.EndsWith("/" + name) : go.name == name) { yield return go; }
+            }
+        }
         /// <summary>Every live object, roots in order, depth first.</summary>
         public static List<GameObject> AllObjects() { return Roots.ToList().SelectMany(Subtree).ToList(); }
 
@@ -185,6 +195,15 @@ namespace UnityEngine
             else if (!(obj is Component))
             {
                 obj._destroyed = true;
+            }
+        }
+
+        /// <summary>Destroys what is due; run again after a load, so what destroys itself in Awake never starts.</summary>
+        private static void RunDestroys()
+        {
+            foreach ((Object obj, double at) d in _destroys.ToList())
+            {
+                if (d.at <= Time.time + 1e-6) { _destroys.Remove(d); DestroyNow(d.obj); }
             }
         }
 
@@ -374,11 +393,9 @@ namespace UnityEngine
             catch (Exception e) { Debug.LogException(e); }
             UI.Graphic.RebuildDirty();
             Renderer.CheckVisibility();
-            foreach ((Object obj, double at) d in _destroys.ToList())
-            {
-                if (d.at <= Time.time + 1e-6) { _destroys.Remove(d); DestroyNow(d.obj); }
-            }
+            RunDestroys();
             RunLoads();
+            RunDestroys();
             Input.EndFrame();
         }
         /// <summary>Runs frames for the given seconds of real time.</summary>
