@@ -300,7 +300,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly) { continue; }
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly) { continue; }
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) { continue; }
                     if (typeof(Delegate).IsAssignableFrom(f.FieldType)) { continue; }
                     f.SetValue(to, Remap(f.GetValue(from), map));
