@@ -137,11 +137,11 @@ namespace UnityEngine
                 m.StopAllCoroutines();
             }
         }
-        internal static void Broadcast(string message, bool startedOnly = true)
+        internal static void Broadcast(string message)
         {
             foreach (MonoBehaviour m in Behaviours(AllObjects()))
             {
-                if (m.isActiveAndEnabled && (m._started || !startedOnly)) { m.Send(message); }
+                if (m.isActiveAndEnabled && m._started) { m.Send(message); }
             }
         }
         /// <summary>Sends a message to every behaviour of one active object.</summary>
@@ -326,7 +326,6 @@ namespace UnityEngine
         }
 
         // ---- scenes ----
-        internal static bool HasScene(string name) { return _scenes.ContainsKey(name); }
         internal static AsyncOperation RequestLoad(string name, bool async)
         {
             if (!_scenes.ContainsKey(name))
@@ -396,7 +395,6 @@ namespace UnityEngine
             RunDestroys();
             RunLoads();
             RunDestroys();
-            Input.EndFrame();
         }
         /// <summary>Runs frames for the given seconds of real time.</summary>
         public static void Run(float seconds)

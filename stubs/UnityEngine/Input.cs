@@ -47,7 +47,6 @@ namespace UnityEngine
             _key = _keyRequest;
             _keyRequest = KeyCode.None;
         }
-        internal static void EndFrame() { }
         internal static void Reset()
         {
             _held = _wasHeld = _pressRequest = _releaseRequest = false;

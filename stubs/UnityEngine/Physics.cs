@@ -58,7 +58,6 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float gravityScale = 1;
-        public bool isKinematic;
     }
 
     public class Collision2D
@@ -78,7 +77,6 @@ namespace UnityEngine
             List<GameObject> objects = Engine.AllObjects().Where(g => g.activeInHierarchy).ToList();
             foreach (Rigidbody2D body in objects.SelectMany(g => g.GetComponents<Rigidbody2D>()))
             {
-                if (body.isKinematic) { continue; }
                 body.velocity = body.velocity + gravity * (body.gravityScale * dt);
                 body.transform.position = body.transform.position + (Vector3)(body.velocity * dt);
             }

@@ -15,8 +15,6 @@ namespace UnityEngine
         public static float time;
         public static float timeScale = 1;
         public static float fixedDeltaTime = 0.02f;
-        public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
-        public static float realtimeSinceStartup { get { return (float)Engine.RealTime; } }
         internal static void Reset() { deltaTime = 0; time = 0; timeScale = 1; }
     }
 
@@ -72,13 +70,9 @@ namespace UnityEngine
         }
         public static void SetInt(string key, int value) { Set(key, "int", value.ToString(CultureInfo.InvariantCulture)); }
         public static void SetFloat(string key, float value) { Set(key, "float", value.ToString("R", CultureInfo.InvariantCulture)); }
-        public static void SetString(string key, string value) { Set(key, "string", value); }
         public static int GetInt(string key, int defaultValue = 0) { string v = Get(key, "int"); return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture); }
         public static float GetFloat(string key, float defaultValue = 0) { string v = Get(key, "float"); return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture); }
-        public static string GetString(string key, string defaultValue = "") { return Get(key, "string") ?? defaultValue; }
         public static bool HasKey(string key) { return _values.ContainsKey(key); }
-        public static void DeleteAll() { _values.Clear(); if (_file != null) { File.Delete(_file); } }
-        public static void Save() { }
         /// <summary>Every pref as "key = value", for the host's prefs command.</summary>
         public static IEnumerable<string> Dump() { return _values.Select(p => p.Key + " = " + p.Value.Substring(p.Value.IndexOf(':') + 1)); }
     }
@@ -258,7 +252,6 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         public bool Play() { return true; }
-        public bool Play(string name) { return true; }
     }
 
     public class Camera : Behaviour

@@ -48,8 +48,7 @@ namespace UnityEngine.UI
 
     public class VertexHelper
     {
-        public int currentVertCount { get; private set; }
-        public void Clear() { currentVertCount = 0; }
+        public void Clear() { }
     }
 
     [RequireComponent(typeof(CanvasRenderer), typeof(RectTransform))]
@@ -112,7 +111,6 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         [SerializeField] private string _text = "";
-        public int fontSize = 14;
         public string text { get { return _text; } set { _text = value; SetVerticesDirty(); } }
     }
 
@@ -177,6 +175,5 @@ namespace UnityEngine.EventSystems
             }
             return hits.Count > 0;
         }
-        public bool IsPointerOverGameObject() { return IsPointerOverGameObject(-1); }
     }
 }
