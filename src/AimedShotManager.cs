@@ -77,7 +77,7 @@ public class AimedShotManager : MonoBehaviour
     /// </summary>
     public void Button(int x)
     {
-        OverLevel();
+        OverLevel(true);
         
         for (int a = 0; a < _normalProgress.transform.childCount; a++)
         {

@@ -100,6 +100,18 @@ public class AimedShotTests
     }
 
     [Fact]
+    public void AJumpFromTheLevelButtonsStartsTheNewLevelFromZeroWithoutTheContinuePanel()
+    {
+        Start("AimedShot 1", 2);
+        Hit();
+        Assert.Equal("1/7", Play.TextOf("计数"));
+        Play.Run("click 选关5\nwait 1");
+        Assert.Equal("5", Play.TextOf("关卡"));
+        Assert.Equal("0/8", Play.TextOf("计数"));
+        Assert.False(Play.Active("继续面板"));
+    }
+
+    [Fact]
     public void ARunOutTimerEndsTheLevelOnce()
     {
         Start("AimedShot", 0);
