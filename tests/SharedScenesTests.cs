@@ -89,17 +89,23 @@ public class SharedScenesTests
     }
 
     [Fact]
-    public void MutedMusicIsReadBackAtTheNextStart()
+    public void MutedMusicAndVoicesAreReadBackAtTheNextStart()
     {
         string prefs = Play.TempPrefs();
         Play.Start(null, prefs);
-        Play.Run("click 音乐");
+        Play.Run("click 音乐\nclick 语音");
+        VoiceManager.Instance.PlayVoices("定制属于自己的队服");
+        Assert.True(Play.Printed("Audio: 定制属于自己的队服 muted"));
         Play.Start(null, prefs);
         Assert.True(Singleton<AudioManager>.Instance.IsMuteBGM());
         Singleton<AudioManager>.Instance.PlayBGM("找字BGM");
         Assert.True(Play.Printed("Audio: 找字BGM volume 0"));
-        Play.Run("click 音乐");
+        VoiceManager.Instance.PlayVoices("定制属于自己的队服");
+        Assert.True(Play.Printed("Audio: 定制属于自己的队服 muted"));
+        Play.Run("click 音乐\nclick 语音");
         Assert.Equal(0.4f, PlayerPrefs.GetFloat("BGMVolume"));
+        VoiceManager.Instance.PlayVoices("定制属于自己的队服");
+        Assert.True(Play.Printed("Audio: 定制属于自己的队服 volume 1"));
         File.Delete(prefs);
     }
 

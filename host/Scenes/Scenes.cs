@@ -48,7 +48,18 @@ namespace GameHost
             GameObject canvas = Canvas("Canvas");
             Btn("音乐", canvas.transform, -200, 0, () => Singleton<AudioManager>.Instance.OnClickBGM());
             Btn("音效", canvas.transform, 0, 0, () => Singleton<AudioManager>.Instance.OnClickEffect());
-            Btn("语音", canvas.transform, 200, 0, () => Singleton<AudioManager>.Instance.OnClickVoice());
+            Btn("语音", canvas.transform, 200, 0, () =>
+            {
+                Singleton<AudioManager>.Instance.OnClickVoice();
+                HandVoiceMute();
+            });
+            Obj("语音状态").AddComponent<AtStart>().Action = HandVoiceMute;
+        }
+
+        /// <summary>The 语音 button's second event: VoiceManager, which plays every voice line, takes the mute state.</summary>
+        private static void HandVoiceMute()
+        {
+            VoiceManager.Instance.ChangeVoiceMuteState(Singleton<AudioManager>.Instance.IsMuteVoice());
         }
 
         private static void Loading()
