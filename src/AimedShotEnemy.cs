@@ -31,6 +31,7 @@ public class AimedShotEnemy : MonoBehaviour
             GameObject _progress = _Canvas.transform.Find("NormalProgress").gameObject;
             _Uihp.transform.parent = _progress.transform;
             AimedShotNormalProgress.Instance.SetProgress(60);
+            GetComponent<CircleCollider2D>().enabled = true;
         }
     }
 
@@ -102,6 +103,8 @@ public class AimedShotEnemy : MonoBehaviour
         }
         if(collision.tag == "Birdegg" && _isSights == false)
         {
+            // As with a ball, the hit turns the trigger off until the target is enabled again.
+            GetComponent<CircleCollider2D>().enabled = false;
             GameObject plusone = Instantiate(_plusone);
             plusone.transform.position = transform.position + new Vector3(0.5f, 0.5f, 0f);
             DesUIHp();

@@ -73,9 +73,10 @@ public class AimedShotEnemy2 : MonoBehaviour
                 // for reuse.
                 _child.GetComponent<UnityArmatureComponent>().AddDBEventListener("complete", OnDes);
             }
-            else
+            else if (_Hp == 0)
             {
-
+                // Hp goes below 0, so no later ball scores again before OnEnable resets it.
+                _Hp--;
                 Debug.Log("踢中标靶声音");
                 Singleton<AudioManager>.Instance.PlayEffect("target", false);
                 GameObject plusone = Instantiate(_plusone);

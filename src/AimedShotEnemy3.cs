@@ -36,6 +36,8 @@ public class AimedShotEnemy3 : MonoBehaviour
     private void OnEnable()
     {
         VoiceManager.Instance.PlayVoices("射中足球让他掉下来击中标靶");
+        GetComponent<CircleCollider2D>().enabled = true;
+        _tips.transform.DOKill();
         TipsMove();
         _Uihp = Instantiate(_UiHp);
         GameObject _Canvas = GameObject.Find("Canvas").gameObject;
@@ -59,6 +61,8 @@ public class AimedShotEnemy3 : MonoBehaviour
     {
         if (collision.tag == "Sights")
         {
+            // One hit drops the ball; the trigger is off until the next enable.
+            GetComponent<CircleCollider2D>().enabled = false;
             collision.GetComponent<AimedShotPlayerBullet>().Hit();
             _nail.transform.GetChild(0).GetComponent<UnityArmatureComponent>().animation.Play("Hit", 1);
             // Scoring waits for the Hit animation to finish and the nail to fall.
@@ -68,6 +72,7 @@ public class AimedShotEnemy3 : MonoBehaviour
     }
     private void onHit(string type, EventObject eventObject)
     {
+        _nail.transform.GetChild(0).GetComponent<UnityArmatureComponent>().RemoveDBEventListener("complete", onHit);
         _nail.GetComponent<SpriteRenderer>().enabled = true;
         // The nail drops to local y 0 in 0.5 seconds; only then does the hit score.
         _nail.transform.DOLocalMoveY(0, 0.5f).onComplete = () =>

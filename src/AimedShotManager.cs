@@ -135,7 +135,7 @@ public class AimedShotManager : MonoBehaviour
         // stay in step.
         _pauseBtn[1].transform.parent.GetChild(0).gameObject.SetActive(false);
         _isPauseBtn = false;
-        _IsPauseBtn = !_IsPauseBtn;
+        _IsPauseBtn = true;
         Time.timeScale = 1;
         _pauseUI.transform.DOLocalMoveY(800, .2f);
         _pauseBtn[1].transform.DOLocalMoveX(1376, .2f).SetEase(Ease.InBack);
@@ -290,9 +290,12 @@ public class AimedShotManager : MonoBehaviour
 
 
             Time.timeScale = 1;
+            _IsPauseBtn = true;
             _pauseUI.transform.DOLocalMoveY(800, .2f);
             _pauseBtn[1].transform.DOLocalMoveX(1376, .2f).SetEase(Ease.InBack);
-            _pauseBtn[2].transform.DOLocalMoveX(-1420, .2f).SetEase(Ease.InBack);
+            _pauseBtn[2].transform.DOLocalMoveX(-1420, .2f).SetEase(Ease.InBack).onComplete = () => {
+                _pauseUI.transform.parent.gameObject.SetActive(false);
+            };
 
 
         
@@ -511,7 +514,7 @@ public class AimedShotManager : MonoBehaviour
 
                         _pauseBtn[1].transform.parent.GetChild(0).gameObject.SetActive(false);
                         _isPauseBtn = false;
-                        _IsPauseBtn = !_IsPauseBtn;
+                        _IsPauseBtn = true;
                         Time.timeScale = 1;
                         _pauseUI.transform.DOLocalMoveY(800, .2f);
                         _pauseBtn[1].transform.DOLocalMoveX(1376, .2f).SetEase(Ease.InBack);
@@ -533,8 +536,12 @@ public class AimedShotManager : MonoBehaviour
                         _levelNum = 0;
                         _enemycount = 0;
                         _Tips.SetActive(true);
-                        AimedShotNormalProgress.Instance.SetSpeedLevel(false);
-                        AimedShotNormalProgress.Instance.SetSpeed(false);
+                        // No timer bar exists before the tutorial's first target.
+                        if (AimedShotNormalProgress.Instance != null)
+                        {
+                            AimedShotNormalProgress.Instance.SetSpeedLevel(false);
+                            AimedShotNormalProgress.Instance.SetSpeed(false);
+                        }
                     }
                 }
             }
@@ -601,7 +608,7 @@ public class AimedShotManager : MonoBehaviour
 
                 _pauseBtn[1].transform.parent.GetChild(0).gameObject.SetActive(false);
                 _isPauseBtn = false;
-                _IsPauseBtn = !_IsPauseBtn;
+                _IsPauseBtn = true;
                 Time.timeScale = 1;
                 _pauseUI.transform.DOLocalMoveY(800, .2f);
                 _pauseBtn[1].transform.DOLocalMoveX(1376, .2f).SetEase(Ease.InBack);
@@ -745,7 +752,8 @@ public class AimedShotManager : MonoBehaviour
         else if (_levelindex <= 8)
         {
             CreateEnemy(true);
-            AimedShotNormalProgress.Instance.SetSpeedLevel(true);
+            if (AimedShotNormalProgress.Instance != null)
+                AimedShotNormalProgress.Instance.SetSpeedLevel(true);
         }
     }
 

@@ -15,6 +15,7 @@ public class AimedShotNormalProgress : MonoBehaviour
     [SerializeField] private Sprite[] _sprite;
     private float _curProgress;
     private bool _iscurProgress = false;
+    private Sprite _cropped;
 
     private void Awake()
     {
@@ -75,6 +76,12 @@ public class AimedShotNormalProgress : MonoBehaviour
 
         Sprite sprite = Sprite.Create(t2d, new Rect(0, 0, x, y), new Vector2(0.5f, 0.5f));
         _img.sprite = sprite;
+        // The previous frame's crop is no longer shown.
+        if (_cropped != null)
+        {
+            Destroy(_cropped);
+        }
+        _cropped = sprite;
         _img.SetNativeSize();
     }
 

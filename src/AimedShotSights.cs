@@ -23,7 +23,7 @@ public class AimedShotSights : MonoBehaviour
     }
     private bool CheckIsClickUIObj()
     {
-        return EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId) && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(1).fingerId); //当前鼠标是否停留在UI上
+        return EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1); //当前鼠标是否停留在UI上
     }
     // Update is called once per frame
     void Update()

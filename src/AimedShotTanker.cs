@@ -30,7 +30,9 @@ public class AimedShotTanker : MonoBehaviour
         {
             transform.GetChild(i).GetComponent<SpriteRenderer>().sprite = _sprites[0];
         }
-        // Loops forever: each leg's onComplete starts the next, 0.5 s per leg.
+        // Loops forever: each leg's onComplete starts the next, 0.5 s per leg. The loop of an
+        // earlier enable is killed first.
+        _tips.transform.DOKill();
         TipsMove();
     }
     void TipsMove()
@@ -51,7 +53,7 @@ public class AimedShotTanker : MonoBehaviour
     }
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if (collision.tag == "Sights")
+        if (collision.tag == "Sights" && Hp > 0)
         {
             collision.GetComponent<AimedShotPlayerBullet>().Hit();
             Singleton<AudioManager>.Instance.PlayEffect("boss",false);

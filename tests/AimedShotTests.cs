@@ -112,6 +112,28 @@ public class AimedShotTests
     }
 
     [Fact]
+    public void AFingerOnThePauseButtonIsIgnoredAndTheNailScoresOnceAfterARetry()
+    {
+        Start("AimedShot 1", 3);
+        Play.Run("press 8.15 4.35\nrelease\npress 3 -4.6\nwait 0.3\nmove 8.15 4.35\nwait 0.2\nmove 3 -4.6\nrelease\nwait 1");
+        Assert.False(Play.Printed("Exception"));
+        Play.Run("press 0 -4.6\nwait 1.05\nrelease\nwait 1.5");
+        Assert.Equal("1/7", Play.TextOf("计数"));
+        Play.Run("click 暂停\nwait 0.5\nclick 重玩\nwait 1.5\npress 0 -4.6\nwait 1.05\nrelease\nwait 1.5");
+        Assert.Equal("1/7", Play.TextOf("计数"));
+    }
+
+    [Fact]
+    public void APauseRetryDuringTheTutorialResumesThePlay()
+    {
+        AimedShotNormalProgress.Instance = null; // no timer bar yet, as at the game's first start
+        Start("AimedShot 1", 0);
+        Play.Run("click 暂停\nwait 0.5\nclick 重玩\nwait 1");
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(Play.Printed("Exception"));
+    }
+
+    [Fact]
     public void ARunOutTimerEndsTheLevelOnce()
     {
         Start("AimedShot", 0);

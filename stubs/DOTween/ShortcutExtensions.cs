@@ -1,5 +1,6 @@
 // Stand-in for DOTween's shortcut extensions (DG.Tweening.ShortcutExtensions and the UI ones):
 // the DO* methods the scripts call. Each captures its start value now and eases to the end value.
+using DG.Tweening.Core;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -7,6 +8,12 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
+        /// <summary>Kills the target's running tweens; their onComplete is not called.</summary>
+        public static int DOKill(this Component target)
+        {
+            return TweenManager.Kill(target);
+        }
+
         // ---- Transform ----
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {

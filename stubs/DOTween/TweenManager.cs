@@ -38,6 +38,17 @@ namespace DG.Tweening.Core
             return n;
         }
 
+        internal static int Kill(UnityEngine.Object target)
+        {
+            List<Tween> hit = _tweens.FindAll(t => t.target == target);
+            foreach (Tween t in hit)
+            {
+                t.killed = true;
+            }
+            _tweens.RemoveAll(t => t.killed);
+            return hit.Count;
+        }
+
         // Tweens added while stepping are not in the snapshot: they start on the next step.
         private static void Step()
         {
