@@ -52,6 +52,7 @@ public class ModificationsManager : MonoBehaviour
     private int _fontCount = 15;
     private int _x = 1;
     private bool _isFail = true;
+    private Coroutine _failFont;
 
     /// <summary>
     /// Starts at 3 so nothing counts as found before the first Tips call resets it to 0.
@@ -147,17 +148,6 @@ public class ModificationsManager : MonoBehaviour
         _errorFontCount = 0;
         _levelIndex++;
         _errorFont++;
-        // Time limit by wrong-character count: 7 seconds, 9 for four, 11 for five; the level mode
-        // always uses 10.
-        _time = 7;
-        if (_errorFont == 4)
-            _time = 9;
-        if (_errorFont == 5)
-            _time = 11;
-        if (IsLevel)
-            _time = 10;
-        _ui.SetTime(_time);
-        MddificationsNorPro.Instance.SetMaxPro(_time);
         switch (_levelIndex)
         {
             case 5:
@@ -180,6 +170,17 @@ public class ModificationsManager : MonoBehaviour
             default:
                 break;
         }
+        // Time limit by wrong-character count: 7 seconds, 9 for four, 11 for five; the level mode
+        // always uses 10.
+        _time = 7;
+        if (_errorFont == 4)
+            _time = 9;
+        if (_errorFont == 5)
+            _time = 11;
+        if (IsLevel)
+            _time = 10;
+        _ui.SetTime(_time);
+        MddificationsNorPro.Instance.SetMaxPro(_time);
         // Progress is only written when it moves forward, so replaying an earlier level never
         // lowers the saved level.
         if (_levelIndex >= PlayerPrefs.GetInt("ModiLevelIndex"))
@@ -228,7 +229,7 @@ public class ModificationsManager : MonoBehaviour
         {
             Destroy(_tips);
         }
-        StartCoroutine(FailFont());
+        _failFont = StartCoroutine(FailFont());
     }
 
     /// <summary>
@@ -271,7 +272,8 @@ public class ModificationsManager : MonoBehaviour
         // chosen in RandomBadItem.
         if (_errorFontCount >= _badCount)
         {
-            StopCoroutine(FailFont());
+            if (_failFont != null)
+                StopCoroutine(_failFont);
             Debug.Log("胜利 计算分数");
             Singleton<AudioManager>.Instance.PlayEffect("胜利1", false);
             _ui.SetTime(0);

@@ -17,6 +17,11 @@ public class ModificationsPause : MonoBehaviour
     /// Cleared after a failure so that a later pause no longer freezes time.
     /// </summary>
     private bool _timescale=true;
+    /// <summary>
+    /// Set while the menu is open; Continue and Return clear it, so a slide-in that ends after
+    /// them no longer freezes time.
+    /// </summary>
+    private bool _isPause;
     void Start()
     {
         _pausebtn = transform.Find("暂停按钮").GetComponent<Button>();
@@ -28,6 +33,7 @@ public class ModificationsPause : MonoBehaviour
 
     private void OnReturn()
     {
+        _isPause = false;
         // timeScale must be restored before the tweens run, because DOTween tweens do not advance
         // while time is frozen.
         Time.timeScale = 1;
@@ -46,6 +52,7 @@ public class ModificationsPause : MonoBehaviour
 
     private void OnContinue()
     {
+        _isPause = false;
         _modi.SetActive(true);
         Time.timeScale = 1;
         _images[0].gameObject.SetActive(false);
@@ -61,6 +68,7 @@ public class ModificationsPause : MonoBehaviour
     private void OnPause()
     {
         _modi.SetActive(false);
+        _isPause = true;
 
         transform.DOLocalMoveY(370, 0.2f).OnComplete(delegate ()
         {
@@ -68,9 +76,9 @@ public class ModificationsPause : MonoBehaviour
             _images[0].DOFade(0.7f, 0.2f);
             _images[1].transform.DOLocalMoveX(0, 0.2f).OnComplete(delegate ()
             {
-                // Freezing happens only after the slide-in ends; freezing earlier would stop these
-                // tweens partway through.
-                if (!_timescale) 
+                // Freezing happens only after the slide-in ends, and only if the menu is still open;
+                // freezing earlier would stop these tweens partway through.
+                if (!_timescale || !_isPause) 
                 {
                     return;
                 }

@@ -186,4 +186,16 @@ public class ModificationsTests
         Assert.Equal(7, PlayerPrefs.GetInt("ModiLevelIndex"));
         Assert.Equal(3, PlayerPrefs.GetInt("ModiErrorFont"));
     }
+
+    /// <summary>Continue, then Return, pressed while the pause menu is still sliding in.</summary>
+    [Fact]
+    public void ClosingThePauseMenuWhileItSlidesInLeavesTimeRunning()
+    {
+        Start("汉字找茬", 3, 3);
+        Round();
+        Play.Run("click 暂停按钮\nwait 0.3\nclick 继续\nwait 1");
+        Assert.Equal(1f, Time.timeScale);
+        Play.Run("click 暂停按钮\nwait 0.3\nclick 返回\nwait 3");
+        Assert.Equal("游戏入口", Play.Scene);
+    }
 }
