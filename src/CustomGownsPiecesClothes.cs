@@ -44,8 +44,7 @@ public class CustomGownsPiecesClothes : MonoBehaviour
     bool CheckIsClickUIObj()
     {
        
-        // Requires two active touches; with fewer, Input.GetTouch throws.
-        return EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId) && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(1).fingerId);
+        return EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1);
         
     }
 

@@ -15,12 +15,11 @@ public class CustomGownsStyle : MonoBehaviour
 
     }
     /// <summary>
-    /// Reads touches 0 and 1, so at least two touches must be active; the drag counts as a UI click
-    /// only when both touches are over UI.
+    /// Whether the first touch, or the mouse when there is no touch, is over UI.
     /// </summary>
     bool CheckIsClickUIObj()
     {
-        bool isClick = UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId) && UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.GetTouch(1).fingerId);
+        bool isClick = UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1);
         return isClick;
     }
     private void OnMouseDrag()

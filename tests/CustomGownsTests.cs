@@ -89,6 +89,18 @@ public class CustomGownsTests
     }
 
     [Fact]
+    public void DragOverTheExitDialog_IsIgnoredWithoutError()
+    {
+        Play.Start("CustomGowns");
+        Play.Run(Drag(0, 1, 0, 0.5f, "wait 3\nkey Escape") + "\nclick 关闭\nwait 0.5");
+        Assert.False(Play.Printed("Exception"));
+        Assert.False(Play.Active("拼衣服"));
+        Play.Run(Drag(0, 1, 0, 0.5f) + "\nwait 1.5\n" + Drag(4.5f, 3, -3, 2, "key Escape") + "\nclick 关闭\nwait 1.5");
+        Assert.False(Play.Printed("Exception"));
+        Assert.Equal(new Vector3(4.5f, 3, 0), At("衣服拼图1(Clone)/碎片10"));
+    }
+
+    [Fact]
     public void FifthColourHit_CompletesTheSpray_EachSpotCountsOnce()
     {
         Style();
