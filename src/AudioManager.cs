@@ -27,6 +27,10 @@ public class AudioManager : Singleton<AudioManager>
     /// </summary>
     private List<AudioData> listVoicePool = new List<AudioData>();
     /// <summary>
+    /// The number of each pooled source's latest return timer, so an older timer leaves the slot alone.
+    /// </summary>
+    private Dictionary<AudioSource, int> dicTimer = new Dictionary<AudioSource, int>();
+    /// <summary>
     /// 是否禁用音乐
     /// </summary>
     private bool muteBGM;
@@ -331,11 +335,11 @@ public class AudioManager : Singleton<AudioManager>
     /// </summary>
     public bool StopEffect(string effectName)
     {
-        // Matches by object name, which is the clip name, and stops only the first active or
-        // inactive match.
+        // Matches by object name, which is the clip name, and stops only the first active match;
+        // a finished slot keeps its name but is skipped.
         for (int i = 0; i < listEffectPool.Count; i++)
         {
-            if (listEffectPool[i].obj.name == effectName)
+            if (listEffectPool[i].obj.activeSelf && listEffectPool[i].obj.name == effectName)
             {
                 listEffectPool[i].audio.Stop();
                 listEffectPool[i].obj.SetActive(false);
@@ -514,12 +518,18 @@ public class AudioManager : Singleton<AudioManager>
     /// <returns></returns>
     IEnumerator InitEffectAudio(float seconds, AudioData effectAudio)
     {
+        int timer;
+        dicTimer.TryGetValue(effectAudio.audio, out timer);
+        dicTimer[effectAudio.audio] = ++timer;
         // The delay is the clip length in scaled time, so a paused timeScale also delays the
         // return to the pool.
         yield return new WaitForSeconds(seconds);
-        // Deactivating frees the slot even if the source was restarted by another call in the
-        // meantime.
-        effectAudio.obj.SetActive(false);
+        // A slot stopped early and reused meanwhile keeps its new sound: only the latest timer
+        // frees it, and never while it loops.
+        if (dicTimer[effectAudio.audio] == timer && !effectAudio.audio.loop)
+        {
+            effectAudio.obj.SetActive(false);
+        }
     }
 
     /// <summary>

@@ -34,6 +34,40 @@ public class ServicesTests
     }
 
     [Fact]
+    public void AnEarlyStoppedEffectsTimerLeavesTheReusedSlotPlaying()
+    {
+        Play.Start();
+        AudioManager audio = Singleton<AudioManager>.Instance;
+        AudioSource click = audio.PlayEffect("按钮");
+        Play.Run("wait 0.5");
+        audio.StopEffect("按钮");
+        AudioSource spray = audio.PlayEffect("喷漆", true);
+        Assert.Same(click, spray);
+        Play.Run("wait 1");
+        Assert.True(spray.gameObject.activeSelf);
+        audio.StopEffect("喷漆");
+        Play.Run("wait 0.2");
+        Assert.Same(click, audio.PlayEffect("按钮"));
+        Play.Run("wait 0.5");
+        audio.StopEffect("按钮");
+        audio.PlayEffect("按钮");
+        Play.Run("wait 0.6");
+        Assert.True(click.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void StopEffectStopsThePlayingLoopNotAFinishedSlotOfTheSameName()
+    {
+        Play.Start();
+        AudioManager audio = Singleton<AudioManager>.Instance;
+        audio.PlayEffect("喷漆");
+        AudioSource loop = audio.PlayEffect("喷漆", true);
+        Play.Run("wait 2");
+        Assert.True(audio.StopEffect("喷漆"));
+        Assert.False(loop.gameObject.activeSelf || loop.isPlaying);
+    }
+
+    [Fact]
     public void AVoiceSequenceSetsIsFinishEffectAfterItsLastLine()
     {
         Play.Start();
