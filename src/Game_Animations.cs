@@ -72,8 +72,8 @@ public class Game_Animations : MonoBehaviour
     {
         animationRight.gameObject.SetActive(true);
         animationRight.Play();
-        // -1 loops the left side's Step while the right side plays.
-        _leftBone.animation.Play("Step", -1);
+        // -1 loops the left side's Step (or Step1) while the right side plays.
+        _leftBone.animation.Play(_leftBone.animation.animationNames.Contains("Step") ? "Step" : "Step1", -1);
         if (_rightBone.animation.animationNames.Contains("Step"))
         {
             _rightBone.animation.Play("Step", 1);

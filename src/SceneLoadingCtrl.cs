@@ -38,6 +38,11 @@ public class SceneLoadingCtrl : MonoBehaviour
 
     private void Update()
     {
+        // With no next scene the coroutine never starts a load, so there is nothing to follow.
+        if (_async == null)
+        {
+            return;
+        }
         int displayProgress = 0;
         // Unity reports progress only up to 0.9 while activation is blocked, so 0.9 is treated as
         // ready.

@@ -91,14 +91,18 @@ public class VoiceManager : MonoBehaviour
             StopDelayCallVoices();
             return;
         }
-        // A missing name stops the chain without setting IsFinishEffect, so anyone waiting on that
-        // flag keeps waiting.
+        // A missing name is skipped, so the chain still ends with IsFinishEffect and a reset index.
         if (_voiceDictionary.ContainsKey(voiceNames[_index]))
         {
             _voiceSource.clip = _voiceDictionary[voiceNames[_index]];
             _voiceSource.Play();
             IsFinishEffect = false;
             StartCoroutine(DelayCallBack1(_voiceSource.clip.length, voiceNames));
+        }
+        else
+        {
+            _index++;
+            PlayVoices(voiceNames);
         }
     }
 
