@@ -125,11 +125,11 @@ public class DribbleTrainingManager : MonoBehaviour
     }
     /// <summary>
     /// Loops forever: scale down, drop to y 0, scale up, fade out, then restart at the saved
-    /// position until the hint is destroyed.
+    /// position until the hint is destroyed or replaced.
     /// </summary>
     private void SetTips()
     {
-
+        GameObject tips = _tips;
         _tips.transform.position = _tipspos;
         _tips.GetComponent<SpriteRenderer>().material.DOFade(1, 0.1f);
 
@@ -140,7 +140,8 @@ public class DribbleTrainingManager : MonoBehaviour
 
                     _tips.GetComponent<SpriteRenderer>().material.DOFade(0, 0.5f).onComplete = () =>
                     {
-                        SetTips();
+                        if (tips != null && tips == _tips)
+                            SetTips();
                     };
                 };
             }; };

@@ -20,6 +20,8 @@ public class DribbleTrainingNormalProgress : MonoBehaviour
 
     private bool progressbool = true;
 
+    private Sprite _sprite;
+
     private void Awake()
     {
         Instance = this;
@@ -68,8 +70,11 @@ public class DribbleTrainingNormalProgress : MonoBehaviour
         // outside the texture.
         wid = wid <= 0 ? 1 : wid;
         wid = wid >= tex.width ? tex.width : wid;
-        // Each refresh creates a new Sprite, once per frame while the bar fills.
+        // Each refresh creates a new Sprite, once per frame while the bar fills, and destroys the
+        // one it created before.
         Sprite sp = Sprite.Create(tex, new Rect(0,0, wid, hei), new Vector2(0.5f, 0.5f));
+        Destroy(_sprite);
+        _sprite = sp;
         _img.sprite = sp;
         _img.SetNativeSize();
 

@@ -21,6 +21,8 @@ public class DribbleTrainingPlayer : MonoBehaviour
 
     private bool _jumpbool, _slipbool;
 
+    private bool _jumping;
+
     private UnityArmatureComponent _playerDB;
     void Start()
     {
@@ -86,13 +88,16 @@ public class DribbleTrainingPlayer : MonoBehaviour
                 DribbleTrainingManager.Instance.GetUi().SetTips(false);
                 _course = false;
             }
-            if (!_jumpbool)
+            if (!_jumping)
             {
+                _jumping = true;
                 _playerDB.animation.Play("Jump",1);
                 float A_trsnform = transform.position.y;
                 transform.DOMoveY(transform.position.y + 2f, 0.5f).onComplete = () =>
                 {
-                    transform.DOMoveY(A_trsnform, 0.4f);
+                    transform.DOMoveY(A_trsnform, 0.4f).onComplete = () => {
+                        _jumping = false;
+                    };
                 };
                 // The jump becomes safe after 0.1 s and stays safe for 0.8 s, roughly matching the
                 // 0.9 s up-and-down tween.

@@ -80,6 +80,16 @@ public class DribbleTrainingTests
     }
 
     [Fact]
+    public void ASecondJumpTapInMidAirIsIgnoredAndTheJumpLandsInTheLane()
+    {
+        Play.Start("DribbleTraining");
+        Play.Run("wait 0.5\n" + Jump + "\n" + Jump + "\nwait 1.5");  // the taps are one frame apart
+        Assert.Equal(-2.3f, PlayerY, 2);
+        Play.Run(Jump + "\nwait 0.5");
+        Assert.True(PlayerY > -1);                                    // and a later tap jumps again
+    }
+
+    [Fact]
     public void EachStopGoesOnOnlyOnItsOwnInputInTheOrderCounted()
     {
         Play.Start("DribbleTrainingCourse");
