@@ -88,7 +88,7 @@ public class DribbleTrainingPlayer : MonoBehaviour
                 DribbleTrainingManager.Instance.GetUi().SetTips(false);
                 _course = false;
             }
-            if (!_jumping)
+            if (!_jumping && ismove)
             {
                 _jumping = true;
                 _playerDB.animation.Play("Jump",1);
@@ -157,7 +157,7 @@ public class DribbleTrainingPlayer : MonoBehaviour
     /// </summary>
     private void NowMouse()
     {
-        // ismove blocks new drags until the current lane move finishes.
+        // ismove blocks new drags, and jumps, until the current lane move finishes.
         if (_course && ismove)
         {
           

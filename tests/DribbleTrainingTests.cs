@@ -80,13 +80,15 @@ public class DribbleTrainingTests
     }
 
     [Fact]
-    public void ASecondJumpTapInMidAirIsIgnoredAndTheJumpLandsInTheLane()
+    public void AJumpTapInMidAirOrMidLaneChangeIsIgnoredSoThePlayerEndsInALane()
     {
         Play.Start("DribbleTraining");
         Play.Run("wait 0.5\n" + Jump + "\n" + Jump + "\nwait 1.5");  // the taps are one frame apart
         Assert.Equal(-2.3f, PlayerY, 2);
         Play.Run(Jump + "\nwait 0.5");
         Assert.True(PlayerY > -1);                                    // and a later tap jumps again
+        Play.Run("wait 0.5\n" + Up + "\nwait 0.1\n" + Jump + "\nwait 1.5"); // a tap during a lane change
+        Assert.Equal(2f, PlayerY, 2);
     }
 
     [Fact]
