@@ -106,12 +106,12 @@ public class AimedShotBoss : MonoBehaviour
             _bossDB.animation.Play("LayBomb", 1);
             // OnIdle removes this listener, so it runs once per LayBomb play and the boss returns
             // to looping Idle.
-            _bossDB.AddDBEventListener("complete", OnIdle);
+            _bossDB.AddDBEventListener(EventObject.COMPLETE, OnIdle);
         }
     }
     private void OnIdle(string type, EventObject eventObject)
     {
-        _bossDB.RemoveDBEventListener("complete", OnIdle);
+        _bossDB.RemoveDBEventListener(EventObject.COMPLETE, OnIdle);
         _bossDB.animation.Play("Idle", 0);
     }
 

@@ -74,7 +74,7 @@ public class AimedShotEnemy : MonoBehaviour
             transform.tag = "Untagged";
             GetComponent<BoxCollider2D>().enabled = true;
             _enemyDB.animation.Play("Hit2", 1);
-            _enemyDB.AddDBEventListener("complete", OnDes);
+            _enemyDB.AddDBEventListener(EventObject.COMPLETE, OnDes);
         }
     }
     private void OnTriggerEnter2D(Collider2D collision)
@@ -98,7 +98,7 @@ public class AimedShotEnemy : MonoBehaviour
             _enemyDB.animation.Play("Hit2", 1);
             // Untagging removes the enemy from anything that looks up the "Enemy" tag.
             transform.tag = "Untagged";
-            _enemyDB.AddDBEventListener("complete", OnDes);
+            _enemyDB.AddDBEventListener(EventObject.COMPLETE, OnDes);
             UIObjectMask.Instance.AddNormalProgress();
         }
         if(collision.tag == "Birdegg" && _isSights == false)
@@ -113,14 +113,14 @@ public class AimedShotEnemy : MonoBehaviour
             _enemyDB.animation.Play("Hit2", 1);
             transform.tag = "Untagged";
             // Egg targets are deactivated, not destroyed, so they can be enabled again.
-            _enemyDB.AddDBEventListener("complete", OnSetActive);
+            _enemyDB.AddDBEventListener(EventObject.COMPLETE, OnSetActive);
 
 
         }
     }
     private void OnSetActive(string type, EventObject eventObject)
     {
-        _enemyDB.RemoveDBEventListener("complete", OnSetActive);
+        _enemyDB.RemoveDBEventListener(EventObject.COMPLETE, OnSetActive);
         GameObject dust = Instantiate(_dust);
         dust.transform.position = transform.position;
         dust.transform.localScale = transform.localScale;
@@ -133,7 +133,7 @@ public class AimedShotEnemy : MonoBehaviour
 
     private void OnDes(string type, EventObject eventObject)
     {
-        _enemyDB.RemoveDBEventListener("complete", OnDes);
+        _enemyDB.RemoveDBEventListener(EventObject.COMPLETE, OnDes);
 
         GameObject dust = Instantiate(_dust);
         dust.transform.position = transform.position;

@@ -71,7 +71,7 @@ public class AimedShotEnemy2 : MonoBehaviour
                 _child.GetComponent<UnityArmatureComponent>().animation.Play("Crack1", 1);
                 // OnDes hides the broken board when the crack finishes and sets it back to Static
                 // for reuse.
-                _child.GetComponent<UnityArmatureComponent>().AddDBEventListener("complete", OnDes);
+                _child.GetComponent<UnityArmatureComponent>().AddDBEventListener(EventObject.COMPLETE, OnDes);
             }
             else if (_Hp == 0)
             {
@@ -85,7 +85,7 @@ public class AimedShotEnemy2 : MonoBehaviour
                 AimedShotManager.Instance.CreateEnemy(true);
                 Destroy(_Uihp);
                 transform.GetChild(1).GetComponent<UnityArmatureComponent>().animation.Play("Hit2", 1);
-                transform.GetChild(1).GetComponent<UnityArmatureComponent>().AddDBEventListener("complete", OnSetActive);
+                transform.GetChild(1).GetComponent<UnityArmatureComponent>().AddDBEventListener(EventObject.COMPLETE, OnSetActive);
             }
 
         }
@@ -97,14 +97,14 @@ public class AimedShotEnemy2 : MonoBehaviour
         dust.transform.position = transform.position;
         dust.transform.localScale = transform.localScale;
 
-        transform.GetChild(1).GetComponent<UnityArmatureComponent>().RemoveDBEventListener("complete", OnSetActive);
+        transform.GetChild(1).GetComponent<UnityArmatureComponent>().RemoveDBEventListener(EventObject.COMPLETE, OnSetActive);
         // Deactivating instead of destroying lets OnEnable reset the board and Hp on the next use.
         gameObject.SetActive(false);
         transform.GetChild(1).GetComponent<UnityArmatureComponent>().animation.Play("Static", 1);
     }
     private void OnDes(string type, EventObject eventObject)
     {
-        _child.GetComponent<UnityArmatureComponent>().RemoveDBEventListener("complete", OnDes);
+        _child.GetComponent<UnityArmatureComponent>().RemoveDBEventListener(EventObject.COMPLETE, OnDes);
         _child.SetActive(false);
         _child.GetComponent<UnityArmatureComponent>().animation.Play("Static", 0);
     }

@@ -66,13 +66,13 @@ public class AimedShotEnemy3 : MonoBehaviour
             collision.GetComponent<AimedShotPlayerBullet>().Hit();
             _nail.transform.GetChild(0).GetComponent<UnityArmatureComponent>().animation.Play("Hit", 1);
             // Scoring waits for the Hit animation to finish and the nail to fall.
-            _nail.transform.GetChild(0).GetComponent<UnityArmatureComponent>().AddDBEventListener("complete", onHit);
+            _nail.transform.GetChild(0).GetComponent<UnityArmatureComponent>().AddDBEventListener(EventObject.COMPLETE, onHit);
 
         }
     }
     private void onHit(string type, EventObject eventObject)
     {
-        _nail.transform.GetChild(0).GetComponent<UnityArmatureComponent>().RemoveDBEventListener("complete", onHit);
+        _nail.transform.GetChild(0).GetComponent<UnityArmatureComponent>().RemoveDBEventListener(EventObject.COMPLETE, onHit);
         _nail.GetComponent<SpriteRenderer>().enabled = true;
         // The nail drops to local y 0 in 0.5 seconds; only then does the hit score.
         _nail.transform.DOLocalMoveY(0, 0.5f).onComplete = () =>

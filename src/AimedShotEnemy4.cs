@@ -53,7 +53,7 @@ public class AimedShotEnemy4 : MonoBehaviour
             SingletonMono<WaitToDoSomething>.Instance.WaitForTimeToDo(1f, () =>
             {
 
-                _enemy4DB.RemoveDBEventListener("complete", OnDes);
+                _enemy4DB.RemoveDBEventListener(EventObject.COMPLETE, OnDes);
                 transform.localPosition = _self;
                 transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
                 gameObject.SetActive(false);

@@ -9,7 +9,7 @@ public class AimedShotObstacle : MonoBehaviour
         _obstacle = transform.GetChild(0).GetComponent<DragonBones.UnityArmatureComponent>();
         // Fires after each one-shot Hit, returning to Idle. The listener stays for this object's
         // lifetime.
-        _obstacle.AddDBEventListener("complete", OnIdle);
+        _obstacle.AddDBEventListener(DragonBones.EventObject.COMPLETE, OnIdle);
     }
 
     // Update is called once per frame

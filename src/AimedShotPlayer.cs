@@ -63,13 +63,13 @@ public class AimedShotPlayer : MonoBehaviour
         _player.animation.Play("Kick", 1);
         // The listener is added per kick and removed in OnIdle, so repeated kicks never stack
         // handlers.
-        _player.AddDBEventListener("complete", OnIdle);
+        _player.AddDBEventListener(DragonBones.EventObject.COMPLETE, OnIdle);
     }
     void OnIdle(string type, DragonBones.EventObject eventObject)
     {
         // 0 loops Idle until the next kick.
         _player.animation.Play("Idle", 0);
-        _player.RemoveDBEventListener("complete", OnIdle);
+        _player.RemoveDBEventListener(DragonBones.EventObject.COMPLETE, OnIdle);
     }
     private bool CheckGuiRaycastObjects()
     {
