@@ -9,7 +9,7 @@ public class AimedShotEnemy : MonoBehaviour
     [SerializeField] private GameObject _plusone;
     [SerializeField] private bool _isSights = true;
 
-    private GameObject _Uihp;
+    private GameObject _curUiHp;
     private UnityArmatureComponent _enemyDB;
     private int ran;
     void Start()
@@ -26,10 +26,10 @@ public class AimedShotEnemy : MonoBehaviour
         // SetActive rather than recreated.
         if (_isSights == false)
         {
-            _Uihp = Instantiate(_UiHp);
+            _curUiHp = Instantiate(_UiHp);
             GameObject _Canvas = GameObject.Find("Canvas").gameObject;
             GameObject _progress = _Canvas.transform.Find("NormalProgress").gameObject;
-            _Uihp.transform.parent = _progress.transform;
+            _curUiHp.transform.parent = _progress.transform;
             AimedShotNormalProgress.Instance.SetProgress(60);
             GetComponent<CircleCollider2D>().enabled = true;
         }
@@ -38,19 +38,19 @@ public class AimedShotEnemy : MonoBehaviour
 
     public void CreateUIHp()
     {
-        _Uihp = Instantiate(_UiHp);
+        _curUiHp = Instantiate(_UiHp);
         GameObject _Canvas = GameObject.Find("Canvas").gameObject;
         GameObject _progress = _Canvas.transform.Find("NormalProgress").gameObject;
-        _Uihp.transform.SetParent(_progress.transform, false);
+        _curUiHp.transform.SetParent(_progress.transform, false);
         AimedShotNormalProgress.Instance.SetProgress();
     }
     void Update()
     {
-        if (_Uihp != null)
+        if (_curUiHp != null)
         {
             // Resets scale every frame and keeps the marker above the enemy in screen space.
-            _Uihp.transform.localScale = new Vector3(1, 1, 1);
-            _Uihp.transform.position = Camera.main.WorldToScreenPoint(transform.position + new Vector3(-0.1f, 1.2f, 0f));
+            _curUiHp.transform.localScale = new Vector3(1, 1, 1);
+            _curUiHp.transform.position = Camera.main.WorldToScreenPoint(transform.position + new Vector3(-0.1f, 1.2f, 0f));
 
         }
     }
@@ -64,9 +64,9 @@ public class AimedShotEnemy : MonoBehaviour
     }
     public void DesUIHp()
     {
-        if (_Uihp != null)
+        if (_curUiHp != null)
         {
-            Destroy(_Uihp);
+            Destroy(_curUiHp);
         }
         if (_isSights == true && _enemyDB != null)
         {

@@ -9,7 +9,7 @@ public class AimedShotEnemy2 : MonoBehaviour
     [SerializeField] private GameObject _UiHp;
 
     private GameObject _wall;
-    private GameObject _Uihp;
+    private GameObject _curUiHp;
     private GameObject _child;
     /// <summary>
     /// Hp 1 means the first hit only breaks the board and the second hit scores.
@@ -22,13 +22,13 @@ public class AimedShotEnemy2 : MonoBehaviour
         _wall = _child.transform.Find("木板").gameObject;
         _Hp = 1;
         transform.GetChild(0).gameObject.SetActive(true);
-        _Uihp = Instantiate(_UiHp);
+        _curUiHp = Instantiate(_UiHp);
         GameObject _Canvas = GameObject.Find("Canvas").gameObject;
         GameObject _progress = _Canvas.transform.Find("NormalProgress").gameObject;
-        _Uihp.transform.SetParent(_progress.transform);
+        _curUiHp.transform.SetParent(_progress.transform);
         AimedShotNormalProgress.Instance.SetProgress();
         // The marker is placed at once so it does not show at its prefab position for a frame.
-        _Uihp.transform.position = Camera.main.WorldToScreenPoint(transform.position + new Vector3(-0.1f, 1.2f, 0f));
+        _curUiHp.transform.position = Camera.main.WorldToScreenPoint(transform.position + new Vector3(-0.1f, 1.2f, 0f));
     }
 
     void Start()
@@ -38,9 +38,9 @@ public class AimedShotEnemy2 : MonoBehaviour
 
     void Update()
     {
-        if (_Uihp != null)
+        if (_curUiHp != null)
         {
-            _Uihp.transform.position = Camera.main.WorldToScreenPoint(transform.position + new Vector3(-0.1f, 1.2f, 0f));
+            _curUiHp.transform.position = Camera.main.WorldToScreenPoint(transform.position + new Vector3(-0.1f, 1.2f, 0f));
         }
     }
     /// <summary>
@@ -83,7 +83,7 @@ public class AimedShotEnemy2 : MonoBehaviour
                 plusone.transform.position = transform.position + new Vector3(0.5f, 0.5f, 0f);
                 UIObjectMask.Instance.AddNormalProgress();
                 AimedShotManager.Instance.CreateEnemy(true);
-                Destroy(_Uihp);
+                Destroy(_curUiHp);
                 transform.GetChild(1).GetComponent<UnityArmatureComponent>().animation.Play("Hit2", 1);
                 transform.GetChild(1).GetComponent<UnityArmatureComponent>().AddDBEventListener(EventObject.COMPLETE, OnSetActive);
             }

@@ -11,7 +11,7 @@ public class AimedShotEnemy3 : MonoBehaviour
 
     private GameObject _nail;
     private Vector3 _self;//出生位置
-    private GameObject _Uihp;
+    private GameObject _curUiHp;
 
     void Start()
     {
@@ -39,10 +39,10 @@ public class AimedShotEnemy3 : MonoBehaviour
         GetComponent<CircleCollider2D>().enabled = true;
         _tips.transform.DOKill();
         TipsMove();
-        _Uihp = Instantiate(_UiHp);
+        _curUiHp = Instantiate(_UiHp);
         GameObject _Canvas = GameObject.Find("Canvas").gameObject;
         GameObject _progress = _Canvas.transform.Find("NormalProgress").gameObject;
-        _Uihp.transform.parent = _progress.transform;
+        _curUiHp.transform.parent = _progress.transform;
         AimedShotNormalProgress.Instance.SetProgress();
 
     }
@@ -50,9 +50,9 @@ public class AimedShotEnemy3 : MonoBehaviour
 
     void Update()
     {
-        if (_Uihp != null)
+        if (_curUiHp != null)
         {
-            _Uihp.transform.position = Camera.main.WorldToScreenPoint(transform.position + new Vector3(0.4f, 1.8f, 0f));
+            _curUiHp.transform.position = Camera.main.WorldToScreenPoint(transform.position + new Vector3(0.4f, 1.8f, 0f));
         }
     }
 
@@ -83,7 +83,7 @@ public class AimedShotEnemy3 : MonoBehaviour
             plusone.transform.position = transform.position + new Vector3(0.5f, 0.5f, 0f);
             UIObjectMask.Instance.AddNormalProgress();
             AimedShotManager.Instance.CreateEnemy(true);
-            Destroy(_Uihp);
+            Destroy(_curUiHp);
             GameObject dust = Instantiate(_dust);
             dust.transform.position = transform.position;
             dust.transform.localScale = transform.localScale;

@@ -55,9 +55,9 @@ public class AimedShotManager : MonoBehaviour
     // 可以继续游戏否 
     public bool _watchVideoContinue;
 
-    int _watchvideocontinue;
+    int _failCount;
     
-    bool _isoverLevel = true, _isPauseBtn = true, _IsPauseBtn = true, level = true;
+    bool _isoverLevel = true, _isPauseBtn = true, _isPauseClosed = true, level = true;
 
     bool _enemybool;
     
@@ -135,7 +135,7 @@ public class AimedShotManager : MonoBehaviour
         // stay in step.
         _pauseBtn[1].transform.parent.GetChild(0).gameObject.SetActive(false);
         _isPauseBtn = false;
-        _IsPauseBtn = true;
+        _isPauseClosed = true;
         Time.timeScale = 1;
         _pauseUI.transform.DOLocalMoveY(800, .2f);
         _pauseBtn[1].transform.DOLocalMoveX(1376, .2f).SetEase(Ease.InBack);
@@ -238,16 +238,16 @@ public class AimedShotManager : MonoBehaviour
             Debug.Log("点击暂停");
             Singleton<AudioManager>.Instance.PlayEffect("openChest", false);
 
-            // _isPauseBtn blocks clicks while a panel tween is running. _IsPauseBtn toggles
-            // between the opening and closing states.
+            // _isPauseBtn blocks clicks while a panel tween is running. _isPauseClosed says whether
+            // the click opens the panel or closes it.
             if (_isPauseBtn)
             {
                 _isPauseBtn = false;
-                if (_IsPauseBtn)
+                if (_isPauseClosed)
                 {
                     _pauseBtn[1].transform.parent.GetChild(0).gameObject.SetActive(true);
                     _pauseUI.transform.parent.gameObject.SetActive(true);
-                    _IsPauseBtn = !_IsPauseBtn;
+                    _isPauseClosed = !_isPauseClosed;
                     _pauseUI.transform.DOLocalMoveY(255, .1f);
                     _pauseBtn[1].transform.DOLocalMoveX(133, .1f).SetEase(Ease.InBack);
                     // timeScale is set to 0 only after the slide-in finishes, because the tween
@@ -262,7 +262,7 @@ public class AimedShotManager : MonoBehaviour
                 {
                     _pauseBtn[1].transform.parent.GetChild(0).gameObject.SetActive(false);
                     _isPauseBtn = false;
-                    _IsPauseBtn = !_IsPauseBtn;
+                    _isPauseClosed = !_isPauseClosed;
                     Time.timeScale = 1;
                     _pauseUI.transform.DOLocalMoveY(800, .2f);
                     _pauseBtn[1].transform.DOLocalMoveX(1376, .2f).SetEase(Ease.InBack);
@@ -290,7 +290,7 @@ public class AimedShotManager : MonoBehaviour
 
 
             Time.timeScale = 1;
-            _IsPauseBtn = true;
+            _isPauseClosed = true;
             _pauseUI.transform.DOLocalMoveY(800, .2f);
             _pauseBtn[1].transform.DOLocalMoveX(1376, .2f).SetEase(Ease.InBack);
             _pauseBtn[2].transform.DOLocalMoveX(-1420, .2f).SetEase(Ease.InBack).onComplete = () => {
@@ -327,7 +327,7 @@ public class AimedShotManager : MonoBehaviour
                 return;
             }
 
-            _watchvideocontinue = 0;
+            _failCount = 0;
 
             if (_levelindex == 9)
                 _text.text = "1";
@@ -395,7 +395,7 @@ public class AimedShotManager : MonoBehaviour
         });
 
         _againLevelbtn[0].onClick.AddListener(() => {
-            _watchvideocontinue = 0;
+            _failCount = 0;
             AgainLevel();
             Debug.Log("点击重来");
         });
@@ -452,18 +452,18 @@ public class AimedShotManager : MonoBehaviour
                 level = true;
             });
 
-            // _watchvideocontinue reaches exactly 1 only when continuing by video is allowed and
+            // _failCount reaches exactly 1 only when continuing by video is allowed and
             // this is not a pause-retry. The first failure then offers the continue panel. Any
             // later failure, or one without the video option, goes to the failure path.
             if (_watchVideoContinue)
             {
                 if (!isPause)
-                    _watchvideocontinue++;
+                    _failCount++;
             }
             else
-                _watchvideocontinue += 2;
+                _failCount += 2;
 
-            if (_watchvideocontinue == 1 && !isPause)
+            if (_failCount == 1 && !isPause)
             {
                 UIObjectMask.Instance.AddMaxNormalProgress(false);
                 WatchVideoContinue.Instance.SetContinueUI(0, true);
@@ -514,7 +514,7 @@ public class AimedShotManager : MonoBehaviour
 
                         _pauseBtn[1].transform.parent.GetChild(0).gameObject.SetActive(false);
                         _isPauseBtn = false;
-                        _IsPauseBtn = true;
+                        _isPauseClosed = true;
                         Time.timeScale = 1;
                         _pauseUI.transform.DOLocalMoveY(800, .2f);
                         _pauseBtn[1].transform.DOLocalMoveX(1376, .2f).SetEase(Ease.InBack);
@@ -608,7 +608,7 @@ public class AimedShotManager : MonoBehaviour
 
                 _pauseBtn[1].transform.parent.GetChild(0).gameObject.SetActive(false);
                 _isPauseBtn = false;
-                _IsPauseBtn = true;
+                _isPauseClosed = true;
                 Time.timeScale = 1;
                 _pauseUI.transform.DOLocalMoveY(800, .2f);
                 _pauseBtn[1].transform.DOLocalMoveX(1376, .2f).SetEase(Ease.InBack);

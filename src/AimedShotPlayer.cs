@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 public class AimedShotPlayer : MonoBehaviour
 {
     [SerializeField] private GameObject _sights;
-    private GameObject _Sights;
+    private GameObject _curSights;
     private float _sightsspeed = 6;
     private DragonBones.UnityArmatureComponent _player;
     /// <summary>
@@ -34,11 +34,11 @@ public class AimedShotPlayer : MonoBehaviour
                 {
                     if (!CheckIsClickUIObj())
                     {
-                        _Sights = Instantiate(_sights);
+                        _curSights = Instantiate(_sights);
                         // The sight always spawns at height -4 under the pointer's x.
                         // AimedShotSights then raises it.
                         tarPos.y = -4;
-                        _Sights.transform.position = tarPos;
+                        _curSights.transform.position = tarPos;
                     }
 
                 }

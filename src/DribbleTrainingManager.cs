@@ -21,7 +21,7 @@ public class DribbleTrainingManager : MonoBehaviour
 
     [SerializeField]
     private GameObject _Tips;
-    private GameObject _tips;
+    private GameObject _curTips;
 
     private DribbleTrainingBG _bg;
 
@@ -74,9 +74,9 @@ public class DribbleTrainingManager : MonoBehaviour
             _playerDB.animation.Play("Run", 0);
 
 
-        if (Course && _tips != null)
+        if (Course && _curTips != null)
         {
-            _tips.SetActive(false);
+            _curTips.SetActive(false);
         }
     }
 
@@ -115,11 +115,11 @@ public class DribbleTrainingManager : MonoBehaviour
     /// </summary>
     public void SetTips(bool b, Vector3 pos)
     {
-        Destroy(_tips);
+        Destroy(_curTips);
         if (b)
         {
             _tipspos = pos;
-            _tips = Instantiate(_Tips);
+            _curTips = Instantiate(_Tips);
             SetTips();
         }
     }
@@ -129,18 +129,18 @@ public class DribbleTrainingManager : MonoBehaviour
     /// </summary>
     private void SetTips()
     {
-        GameObject tips = _tips;
-        _tips.transform.position = _tipspos;
-        _tips.GetComponent<SpriteRenderer>().material.DOFade(1, 0.1f);
+        GameObject tips = _curTips;
+        _curTips.transform.position = _tipspos;
+        _curTips.GetComponent<SpriteRenderer>().material.DOFade(1, 0.1f);
 
-        _tips.transform.DOScale(0.7f, 0.5f).onComplete = () => {
-            _tips.transform.DOMoveY(0, 0.5f).onComplete = () => {
-                _tips.transform.DOScale(1, 0.3f).onComplete = () =>
+        _curTips.transform.DOScale(0.7f, 0.5f).onComplete = () => {
+            _curTips.transform.DOMoveY(0, 0.5f).onComplete = () => {
+                _curTips.transform.DOScale(1, 0.3f).onComplete = () =>
                 {
 
-                    _tips.GetComponent<SpriteRenderer>().material.DOFade(0, 0.5f).onComplete = () =>
+                    _curTips.GetComponent<SpriteRenderer>().material.DOFade(0, 0.5f).onComplete = () =>
                     {
-                        if (tips != null && tips == _tips)
+                        if (tips != null && tips == _curTips)
                             SetTips();
                     };
                 };
