@@ -27,9 +27,9 @@ public class AimedShotEnemy : MonoBehaviour
         if (_isSights == false)
         {
             _curUiHp = Instantiate(_UiHp);
-            GameObject _Canvas = GameObject.Find("Canvas").gameObject;
-            GameObject _progress = _Canvas.transform.Find("NormalProgress").gameObject;
-            _curUiHp.transform.parent = _progress.transform;
+            GameObject canvas = GameObject.Find("Canvas").gameObject;
+            GameObject progress = canvas.transform.Find("NormalProgress").gameObject;
+            _curUiHp.transform.parent = progress.transform;
             AimedShotNormalProgress.Instance.SetProgress(60);
             GetComponent<CircleCollider2D>().enabled = true;
         }
@@ -39,9 +39,9 @@ public class AimedShotEnemy : MonoBehaviour
     public void CreateUIHp()
     {
         _curUiHp = Instantiate(_UiHp);
-        GameObject _Canvas = GameObject.Find("Canvas").gameObject;
-        GameObject _progress = _Canvas.transform.Find("NormalProgress").gameObject;
-        _curUiHp.transform.SetParent(_progress.transform, false);
+        GameObject canvas = GameObject.Find("Canvas").gameObject;
+        GameObject progress = canvas.transform.Find("NormalProgress").gameObject;
+        _curUiHp.transform.SetParent(progress.transform, false);
         AimedShotNormalProgress.Instance.SetProgress();
     }
     void Update()

@@ -23,9 +23,9 @@ public class AimedShotEnemy2 : MonoBehaviour
         _Hp = 1;
         transform.GetChild(0).gameObject.SetActive(true);
         _curUiHp = Instantiate(_UiHp);
-        GameObject _Canvas = GameObject.Find("Canvas").gameObject;
-        GameObject _progress = _Canvas.transform.Find("NormalProgress").gameObject;
-        _curUiHp.transform.SetParent(_progress.transform);
+        GameObject canvas = GameObject.Find("Canvas").gameObject;
+        GameObject progress = canvas.transform.Find("NormalProgress").gameObject;
+        _curUiHp.transform.SetParent(progress.transform);
         AimedShotNormalProgress.Instance.SetProgress();
         // The marker is placed at once so it does not show at its prefab position for a frame.
         _curUiHp.transform.position = Camera.main.WorldToScreenPoint(transform.position + new Vector3(-0.1f, 1.2f, 0f));

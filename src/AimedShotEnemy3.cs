@@ -40,9 +40,9 @@ public class AimedShotEnemy3 : MonoBehaviour
         _tips.transform.DOKill();
         TipsMove();
         _curUiHp = Instantiate(_UiHp);
-        GameObject _Canvas = GameObject.Find("Canvas").gameObject;
-        GameObject _progress = _Canvas.transform.Find("NormalProgress").gameObject;
-        _curUiHp.transform.parent = _progress.transform;
+        GameObject canvas = GameObject.Find("Canvas").gameObject;
+        GameObject progress = canvas.transform.Find("NormalProgress").gameObject;
+        _curUiHp.transform.parent = progress.transform;
         AimedShotNormalProgress.Instance.SetProgress();
 
     }

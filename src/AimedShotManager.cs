@@ -57,7 +57,7 @@ public class AimedShotManager : MonoBehaviour
 
     int _failCount;
     
-    bool _isoverLevel = true, _isPauseBtn = true, _isPauseClosed = true, level = true;
+    bool _isoverLevel = true, _isPauseBtn = true, _isPauseClosed = true, _canOverLevel = true;
 
     bool _enemybool;
     
@@ -357,11 +357,11 @@ public class AimedShotManager : MonoBehaviour
             _nextLevelbtn[0].transform.parent.gameObject.SetActive(false);
             _Levels[_levelindex].SetActive(true);
 
-            var o = _Levels[_levelindex].transform.Find("物体").gameObject;
+            var objects = _Levels[_levelindex].transform.Find("物体").gameObject;
 
-            for (int a = 0; a < o.transform.childCount; a++)
+            for (int a = 0; a < objects.transform.childCount; a++)
             {
-                o.transform.GetChild(a).gameObject.SetActive(true);
+                objects.transform.GetChild(a).gameObject.SetActive(true);
             }
 
             // After a clear, _levelindex already points at the next level. This branch sets up the
@@ -372,15 +372,14 @@ public class AimedShotManager : MonoBehaviour
                 _text.text = "0";
                 AimedShotNormalProgress.Instance.SetProgress();
                 AimedShotNormalProgress.Instance.SetSpeedLevel(true);
-                var h = _Levels[_levelindex].transform.Find("物体").gameObject;
-                var s = h.transform.Find("油罐车").gameObject;
-                s.SetActive(true);
-                for (int a = 0; a < s.transform.childCount; a++)
+                var tanker = objects.transform.Find("油罐车").gameObject;
+                tanker.SetActive(true);
+                for (int a = 0; a < tanker.transform.childCount; a++)
                 {
-                    Debug.Log(s.transform.GetChild(a));
-                    s.transform.GetChild(a).gameObject.SetActive(true);
+                    Debug.Log(tanker.transform.GetChild(a));
+                    tanker.transform.GetChild(a).gameObject.SetActive(true);
                 }
-                s.transform.DOLocalMoveX(0, 1f);
+                tanker.transform.DOLocalMoveX(0, 1f);
                 
                 
                 for (int a = 0; a < 5; a++)
@@ -443,13 +442,13 @@ public class AimedShotManager : MonoBehaviour
 
     public void OverLevel(bool isPause = false)
     {
-        // The level flag blocks a second failure within one second, so a repeat call can't
+        // The _canOverLevel flag blocks a second failure within one second, so a repeat call can't
         // double-count or show the panels twice.
-        if (level)
+        if (_canOverLevel)
         {
-            level = false;
+            _canOverLevel = false;
             SingletonMono<WaitToDoSomething>.Instance.WaitForTimeToDo(1, () => {
-                level = true;
+                _canOverLevel = true;
             });
 
             // _failCount reaches exactly 1 only when continuing by video is allowed and
@@ -482,11 +481,11 @@ public class AimedShotManager : MonoBehaviour
                     // children hold enemies, and each slot holds at most one enemy as child 0.
                     for (int a = 0; a < _Levels[_levelindex].transform.childCount - 1; a++)
                     {
-                        var s = _Levels[_levelindex].transform.GetChild(a).gameObject;
-                        if (s.transform.childCount > 0)
+                        var slot = _Levels[_levelindex].transform.GetChild(a).gameObject;
+                        if (slot.transform.childCount > 0)
                         {
-                            s.transform.GetChild(0).GetComponent<AimedShotEnemy>().DesUIHp();
-                            Destroy(s.transform.GetChild(0).gameObject);
+                            slot.transform.GetChild(0).GetComponent<AimedShotEnemy>().DesUIHp();
+                            Destroy(slot.transform.GetChild(0).gameObject);
                         }
                     }
 
@@ -701,11 +700,11 @@ public class AimedShotManager : MonoBehaviour
 
         _Levels[_levelindex].SetActive(true);
 
-        var o = _Levels[_levelindex].transform.Find("物体").gameObject;
+        var objects = _Levels[_levelindex].transform.Find("物体").gameObject;
 
-        for (int a = 0; a < o.transform.childCount; a++)
+        for (int a = 0; a < objects.transform.childCount; a++)
         {
-            o.transform.GetChild(a).gameObject.SetActive(true);
+            objects.transform.GetChild(a).gameObject.SetActive(true);
         }
 
         _againLevelbtn[0].transform.parent.gameObject.SetActive(false);
@@ -725,19 +724,17 @@ public class AimedShotManager : MonoBehaviour
             _levelNum = 3;
             _text.text = "0";
 
-            var o1 = _Levels[_levelindex].transform.Find("物体").gameObject;
-
-            o1.transform.Find("油罐车").gameObject.SetActive(true);
-            o1.transform.Find("油罐车").DOLocalMoveX(0, 1);
+            objects.transform.Find("油罐车").gameObject.SetActive(true);
+            objects.transform.Find("油罐车").DOLocalMoveX(0, 1);
 
 
             for (int a = 0; a < _Levels[_levelindex].transform.childCount - 1; a++)
             {
-                var s = _Levels[_levelindex].transform.GetChild(a).gameObject;
-                if (s.transform.childCount > 0)
+                var slot = _Levels[_levelindex].transform.GetChild(a).gameObject;
+                if (slot.transform.childCount > 0)
                 {
-                    s.transform.GetChild(0).GetComponent<AimedShotEnemy>().DesUIHp();
-                    Destroy(s.transform.GetChild(0).gameObject);
+                    slot.transform.GetChild(0).GetComponent<AimedShotEnemy>().DesUIHp();
+                    Destroy(slot.transform.GetChild(0).gameObject);
                 }
             }
 
@@ -796,12 +793,12 @@ public class AimedShotManager : MonoBehaviour
                 enemy.transform.position = new Vector3(-15, pos.y, 0);
             // The scale is the inverse of the slot height, clamped to 0.5 to 1. For example, y = 4
             // gives 0.25, which is clamped to 0.5, and y = 0.8 gives 1.25, which is clamped to 1.
-            var s = Mathf.Abs(1f / pos.y);
-            if (s < .5)
-                s = .5f;
-            if (s > 1)
-                s = 1;
-            enemy.transform.DOScale(s, 0.1f);
+            var scale = Mathf.Abs(1f / pos.y);
+            if (scale < .5)
+                scale = .5f;
+            if (scale > 1)
+                scale = 1;
+            enemy.transform.DOScale(scale, 0.1f);
 
             // The collider stays off until the enemy has slid in from off-screen, so it can't be
             // hit while entering. Enemies made with isb false never become hittable.

@@ -15,9 +15,8 @@ public class AimedShotTanker : MonoBehaviour
     private UnityArmatureComponent _DB;
     private void Awake()
     {
-        var cz = transform.parent.gameObject;
         // _parent is the grandparent. Its children are slots that may each hold an enemy.
-        _parent = cz.transform.parent.gameObject;
+        _parent = transform.parent.parent.gameObject;
         _self = transform.localPosition;
         _DB = transform.GetChild(4).GetComponent<UnityArmatureComponent>();
     }

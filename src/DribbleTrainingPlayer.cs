@@ -92,10 +92,10 @@ public class DribbleTrainingPlayer : MonoBehaviour
             {
                 _jumping = true;
                 _playerDB.animation.Play("Jump",1);
-                float A_trsnform = transform.position.y;
+                float startY = transform.position.y;
                 transform.DOMoveY(transform.position.y + 2f, 0.5f).onComplete = () =>
                 {
-                    transform.DOMoveY(A_trsnform, 0.4f).onComplete = () => {
+                    transform.DOMoveY(startY, 0.4f).onComplete = () => {
                         _jumping = false;
                     };
                 };
@@ -162,14 +162,14 @@ public class DribbleTrainingPlayer : MonoBehaviour
         {
           
 
-            Vector3 _nowmouse = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            Vector3 nowMouse = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
             
 
             // In world units; dragging upward more than 0.5 moves to the top lane at y 2, downward
             // moves to the bottom lane at y -2.3.
-            float A_mouse = _startmouse.y - _nowmouse.y;
-            if (A_mouse < -0.5f)
+            float deltaY = _startmouse.y - nowMouse.y;
+            if (deltaY < -0.5f)
             {
                 ismove = false;
                 // Tutorial stops 1 and 2 are resumed by dragging up and down respectively.
@@ -186,7 +186,7 @@ public class DribbleTrainingPlayer : MonoBehaviour
                     ismove = true;
                 };
             }
-            if (A_mouse > 0.5f)
+            if (deltaY > 0.5f)
             {
                 ismove = false;
                 if (Course && _courseindex == 2)

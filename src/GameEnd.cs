@@ -54,15 +54,15 @@ public class GameEnd : MonoBehaviour
         _obj.transform.SetParent(this.transform, false);
         // Range with int bounds excludes the maximum, so the index is valid whenever the array is
         // not empty.
-        int _randomColor = UnityEngine.Random.Range(0, colors.Length);
-        int _randomBtnColor = UnityEngine.Random.Range(0, BtnColors.Length);
+        int randomColor = UnityEngine.Random.Range(0, colors.Length);
+        int randomBtnColor = UnityEngine.Random.Range(0, BtnColors.Length);
         if (colors.Length != 0)
         {
-            _obj.GetComponent<Game_Animations>().SetColor(colors[_randomColor]);
+            _obj.GetComponent<Game_Animations>().SetColor(colors[randomColor]);
         }
         if (BtnColors.Length != 0)
         {
-            _obj.GetComponent<Game_Animations>().SetBtnColor(BtnColors[_randomBtnColor]);
+            _obj.GetComponent<Game_Animations>().SetBtnColor(BtnColors[randomBtnColor]);
         }
     }
 }

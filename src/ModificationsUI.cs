@@ -129,8 +129,8 @@ public class ModificationsUI : MonoBehaviour
     /// Guards the character's exit tween so an earlier timer does not pull it off screen while a
     /// newer mistake animation is playing.
     /// </summary>
-    bool isPlayerExit = false;
-    bool isPlayerExit1 = false;
+    bool _isPlayerEntering = false;
+    bool _isPlayerExiting = false;
 
 
     public void Tips(Sprite font, int count)
@@ -196,29 +196,29 @@ public class ModificationsUI : MonoBehaviour
                 _chance.transform.GetChild(_child).DOScale(2, 0.5f);
                 _chance.transform.GetChild(_child).GetComponent<Image>().DOFade(0, 0.5f);
                 _child--;
-                if (isPlayerExit1)
+                if (_isPlayerExiting)
                 {
                     return;
                 }
-                isPlayerExit = true;
+                _isPlayerEntering = true;
                 _playerDB.animation.Play("3", 1);
                 _player.DOAnchorPosX(-200, 0.1f).OnComplete(delegate ()
                 {
-                    isPlayerExit = false;
+                    _isPlayerEntering = false;
                     float totalTime = _playerDB.animation.lastAnimationState.totalTime;
                     // Starts walking off 3 seconds before the reaction animation ends.
                     SingletonMono<WaitToDoSomething>.Instance.WaitForTimeToDo(totalTime - 3, delegate ()
                     {
-                        if (isPlayerExit)
+                        if (_isPlayerEntering)
                         {
                             return;
                         }
-                        isPlayerExit1 = true;
+                        _isPlayerExiting = true;
 
                         _player.DOAnchorPosX(800, 0.1f).OnComplete(delegate ()
                         {
-                            isPlayerExit1 = false;
-                            if (isPlayerExit)
+                            _isPlayerExiting = false;
+                            if (_isPlayerEntering)
                             {
                                 return;
                             }

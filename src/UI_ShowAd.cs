@@ -106,9 +106,9 @@ public class UI_ShowAd : Singleton<UI_ShowAd>
     }
 
 
-    public void LoadNShow(bool _nextAdDelay=false )
+    public void LoadNShow(bool nextAdDelay=false )
     {
-        NextAdDelay = _nextAdDelay;
+        NextAdDelay = nextAdDelay;
         LoadNative();
         // A zero-delay Invoke runs the show step on a later frame, after LoadNative was called.
         Invoke("Invoke_ShowNativeAd", 0.0f);

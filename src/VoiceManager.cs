@@ -97,7 +97,7 @@ public class VoiceManager : MonoBehaviour
             _voiceSource.clip = _voiceDictionary[voiceNames[_index]];
             _voiceSource.Play();
             IsFinishEffect = false;
-            StartCoroutine(DelayCallBack1(_voiceSource.clip.length, voiceNames));
+            StartCoroutine(DelayCallBack(_voiceSource.clip.length, voiceNames));
         }
         else
         {
@@ -106,7 +106,7 @@ public class VoiceManager : MonoBehaviour
         }
     }
 
-    private IEnumerator DelayCallBack1(float time, string[] voiceNames)
+    private IEnumerator DelayCallBack(float time, string[] voiceNames)
     {
         yield return new WaitForSeconds(time);
         // Advances after each clip's length; two sequences running at once share _index.
@@ -119,7 +119,7 @@ public class VoiceManager : MonoBehaviour
         _voiceSource.Stop();
         _voiceSource.clip = null;
         _index = 1000;
-        // Stopping all coroutines also ends any DelayCallBack1 still pending on this component.
+        // Stopping all coroutines also ends any DelayCallBack still pending on this component.
         StopAllCoroutines();
     }
 }
