@@ -29,7 +29,7 @@ public class AimedShotPlayer : MonoBehaviour
         {
             if (_isMove)
             {
-                Vector2 tarPos = Camera.main.ScreenToWorldPoint(Input.mousePosition); ;
+                Vector2 tarPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                 if (Input.GetMouseButtonDown(0))
                 {
                     if (!CheckIsClickUIObj())

@@ -33,7 +33,7 @@ public class AimedShotSights : MonoBehaviour
 
             if ((Input.GetMouseButton(0) && !CheckIsClickUIObj()))
             {
-                Vector2 tarPos = Camera.main.ScreenToWorldPoint(Input.mousePosition); ;
+                Vector2 tarPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                 Vector3 startPos = transform.position;
 
                 // Beyond |x| 8.5 the sight keeps its last x.

@@ -308,8 +308,7 @@ public class AudioManager : Singleton<AudioManager>
             audioSource.clip = clip;
             audioSource.loop = true;
             audioSource.playOnAwake = false;
-            float value = PlayerPrefs.GetFloat("BGMVolume");
-            audioSource.volume = value;
+            audioSource.volume = PlayerPrefs.GetFloat("BGMVolume");
             audioSource.Play();
             // Kept across scenes so music continues through the loading screen.
             DontDestroyOnLoad(objBGM);
@@ -394,8 +393,7 @@ public class AudioManager : Singleton<AudioManager>
                     listEffectPool[i].obj.name = clip.name;
                     listEffectPool[i].audio.clip = clip;
                     listEffectPool[i].audio.playOnAwake = false;
-                    float value = PlayerPrefs.GetFloat("EffectVolume");
-                    listEffectPool[i].audio.volume = value;
+                    listEffectPool[i].audio.volume = PlayerPrefs.GetFloat("EffectVolume");
                     listEffectPool[i].audio.loop = loop;
                     listEffectPool[i].audio.Play();
                     //自动回池
@@ -467,8 +465,7 @@ public class AudioManager : Singleton<AudioManager>
                     listVoicePool[i].obj.name = clip.name;
                     listVoicePool[i].audio.clip = clip;
                     listVoicePool[i].audio.playOnAwake = false;
-                    float value = PlayerPrefs.GetFloat("VoiceVolume");
-                    listVoicePool[i].audio.volume = value;
+                    listVoicePool[i].audio.volume = PlayerPrefs.GetFloat("VoiceVolume");
                     listVoicePool[i].audio.loop = false;
                     listVoicePool[i].audio.Play();
                     //自动回池

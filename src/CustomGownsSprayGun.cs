@@ -49,8 +49,7 @@ public class CustomGownsSprayGun : MonoBehaviour
             // Five hits on colour objects complete the spray; the gun then removes itself.
             if (_colourcount >= 5)
             {
-                GameObject obj = collision.gameObject;
-                obj.GetComponent<SpriteRenderer>().material.DOFade(1,0.5f);
+                collision.GetComponent<SpriteRenderer>().material.DOFade(1,0.5f);
                 CustomGownsManager.Instance.ShowCards();
                 Destroy(gameObject);
             }

@@ -19,8 +19,7 @@ public class CustomGownsStyle : MonoBehaviour
     /// </summary>
     bool CheckIsClickUIObj()
     {
-        bool isClick = UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1);
-        return isClick;
+        return UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1);
     }
     private void OnMouseDrag()
     {

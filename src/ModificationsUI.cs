@@ -69,9 +69,7 @@ public class ModificationsUI : MonoBehaviour
     {
         _playerDB = _player.GetComponentInChildren<UnityArmatureComponent>();
         _nextUI = _nextBtn.transform.parent.GetComponent<RectTransform>();
-        _tipsUIs = new Image[_tips.transform.childCount];
-        // Overwrites the array above. Index 0 is the card's own Image, which is why the loops
-        // below start at 1.
+        // Index 0 is the card's own Image, which is why the loops below start at 1.
         _tipsUIs = _tips.GetComponentsInChildren<Image>();
         _fontCount = _tips.GetComponentInChildren<Text>();
         _tipsBtn = _tips.GetComponent<Button>();

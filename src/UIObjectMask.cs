@@ -34,10 +34,9 @@ public class UIObjectMask : MonoBehaviour
         {
             for (int i = 0; i < NormalProgress.transform.childCount; i++)
             {
-                GameObject obj = (NormalProgress.transform.GetChild(i)).gameObject;
                 // Each bar must keep its AimedShotNormalProgress on its second child, index 1;
                 // otherwise GetChild or the call throws.
-                obj.transform.GetChild(1).GetComponent<AimedShotNormalProgress>().AddProgress();
+                NormalProgress.transform.GetChild(i).GetChild(1).GetComponent<AimedShotNormalProgress>().AddProgress();
             }
         }
     }
@@ -48,8 +47,7 @@ public class UIObjectMask : MonoBehaviour
         {
             for (int i = 0; i < NormalProgress.transform.childCount; i++)
             {
-                GameObject obj = (NormalProgress.transform.GetChild(i)).gameObject;
-                obj.transform.GetChild(1).GetComponent<AimedShotNormalProgress>().AddMaxProgress(b);
+                NormalProgress.transform.GetChild(i).GetChild(1).GetComponent<AimedShotNormalProgress>().AddMaxProgress(b);
             }
         }
     }

@@ -28,11 +28,9 @@ public class UI_ExitGame : Singleton<UI_ExitGame>
     {
         get
         {
-            // Lazily takes the shared list from UIMoreGameConfig; the empty list created first is
-            // replaced at once.
+            // Lazily takes the shared list from UIMoreGameConfig.
             if (_spreadUIList == null)
             {
-                _spreadUIList = new List<SpreadUINode>();
                 _spreadUIList = UIMoreGameConfig.Instance.SpreadUIList;
             }
             return _spreadUIList;

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>汉字找茬 (J14) and 老师批改作业 (J15): find the wrong characters in the grid.</summary>
+/// <summary>汉字找茬 and 老师批改作业: find the wrong characters in the grid.</summary>
 public class ModificationsTests
 {
     /// <summary>The scene, with saved progress (level being played, its wrong-character count) when given.</summary>

@@ -24,7 +24,7 @@ namespace DragonBones
             get
             {
                 // Falls back to the material texture when none is set.
-                return _texture == null ? material.mainTexture : _texture; ;
+                return _texture == null ? material.mainTexture : _texture;
             }
         }
 
